@@ -173,8 +173,27 @@ public class DownloadVideoAndPlay : MonoBehaviour
         return fileName;
     }
 
+	/// <summary>
+	/// Removes this movie's stored files of other versions; the current version's files stay.
+	/// </summary>
 	private void DeleteExistingVersion()
 	{
+		string movieDir = string.Format("{0}/{1}", Application.persistentDataPath, MOVIE_FOLDER);
+		if(!Directory.Exists(movieDir))
+		{
+			return;
+		}
+
+		string currentName = string.Format("{0}_{1}", MovieName, MovieVersion);
+		foreach(string file in Directory.GetFiles(movieDir, MovieName + "_*"))
+		{
+			string extension = Path.GetExtension(file);
+			if(Path.GetFileNameWithoutExtension(file) != currentName && (extension == ".ogg" || extension == ".mp3"))
+			{
+				Debug.Log("Deleting old version " + file);
+				File.Delete(file);
+			}
+		}
 	}
 	
 	private void CheckAndMakeSpace()
