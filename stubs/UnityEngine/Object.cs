@@ -156,9 +156,12 @@ namespace UnityEngine
             return m_Components.OfType<T>().Where(c => !c.m_Destroyed).ToArray();
         }
 
+        /// <summary>
+        /// This object's own components, hidden or not, then those of its active children.
+        /// </summary>
         public T[] GetComponentsInChildren<T>() where T : Component
         {
-            return Host.Subtree(this).Where(go => go.activeInHierarchy)
+            return Host.Subtree(this).Where(go => go == this || go.activeInHierarchy)
                 .SelectMany(go => go.m_Components.OfType<T>()).Where(c => !c.m_Destroyed).ToArray();
         }
 

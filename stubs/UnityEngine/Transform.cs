@@ -228,6 +228,8 @@ namespace UnityEngine
             this.b = b;
             this.a = a;
         }
+
+        public override string ToString() { return string.Format("RGBA({0:F2}, {1:F2}, {2:F2}, {3:F2})", r, g, b, a); }
     }
 
     public struct Mathf
