@@ -15,6 +15,7 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
 		Debug.Log("Pause Status: " + paused);
 		if( paused )
 		{
+			Analytics.Instance.LogTimedEvent("Session", "Length", string.Empty, Time.time - m_SessionStartTime);
 		}
 		else
 		{
@@ -36,6 +37,7 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
 
 	public void LogVideoDownloaded(string videoID, long time)
 	{
+		Analytics.Instance.LogTimedEvent("Video", "Downloaded", videoID, time);
 	}
 
 	public void LogAnimDownloaded(string animID, long time)
@@ -52,6 +54,7 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
 
 	public void LogVideoViewedTime(string videoID, long time)
 	{
+		Analytics.Instance.LogTimedEvent("Video", "Viewed time", videoID, time);
 	}
 
 	public void LogAnimViewedTime(string animID, long time)
@@ -60,10 +63,12 @@ public class AnalyticsManager : Singleton<AnalyticsManager>
 
 	public void LogVideoViewedFull(string videoID)
 	{
+		Analytics.Instance.LogEvent("Video", "Viewed full", videoID);
 	}
 
 	public void LogURLTapped(string url)
 	{
+		Analytics.Instance.LogEvent("URL", "Tapped", url);
 	}
 
 	public void LogDoubleTap(string videoID)
