@@ -108,20 +108,14 @@ namespace UnityEngine
             GUILayout.m_NextClicked = null;
         }
 
-        internal static void EndFrame()
-        {
-            m_Touches = new Touch[0];
-            m_Key = KeyCode.None;
-            m_ButtonDown = false;
-            GUILayout.m_Clicked = null;
-        }
-
         internal static void Clear()
         {
-            BeginFrame();
-            EndFrame();
-            m_Button = false;
             m_NextMouse = Vector3.zero;
+            m_NextDown = m_NextUp = m_Button = false;
+            m_MouseTarget = null;
+            m_NextTouches = new Touch[0];
+            m_NextKey = KeyCode.None;
+            BeginFrame();
         }
     }
 
