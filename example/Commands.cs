@@ -112,8 +112,8 @@ public static class Commands
     {
         string[] parts = target.Split('.');
         Type type = new[] { typeof(Program).Assembly, typeof(App).Assembly, typeof(GameObject).Assembly }
-            .SelectMany(asm => asm.GetTypes()).First(t => t.Name == parts[0]);
-        Component component = go.GetComponent(type);
+            .SelectMany(asm => asm.GetTypes()).FirstOrDefault(t => t.Name == parts[0]);
+        Component component = type == null ? null : go.GetComponent(type);
         MethodInfo method = null;
         for (Type t = type; method == null && t != null; t = t.BaseType)
         {

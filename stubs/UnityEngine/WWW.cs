@@ -22,11 +22,8 @@ namespace UnityEngine
         public bool isDone { get { return m_Task.IsCompleted; } }
         public float progress { get { return isDone ? 1f : m_Length > 0 ? (float)m_Read / m_Length : 0f; } }
 
-        public WWW(string url)
+        public WWW(string url) : this(url, null)
         {
-            this.url = url;
-            m_Task = Task.Run(Load);
-            Host.m_Pending.Add(m_Task);
         }
 
         private WWW(string url, string cacheFile)
