@@ -109,7 +109,7 @@ public static class Scene
         Add<Animation>(scene);
         Add<AudioSource>(scene).clip = new AudioClip { name = "SceneMusic" };
         Add<AudioSource>(scene).enabled = false;
-        Add<MouseRotateAndTilt>(scene);
+        Add<MouseRotateAndTilt>(Make("Model", scene));
         Add<AlmeviaTrackableEventHandler>(sceneTarget, "m_Scene", scene, "m_ShadowDistance", 25f);
 
         // A video downloaded from the web server, with its link.
@@ -214,6 +214,7 @@ public static class Scene
         }
         go.transform.parent = parent.transform;
         go.transform.localPosition = Vector3.zero;
+        go.transform.localRotation = Quaternion.identity;
         go.SetActive(active);
         return go;
     }

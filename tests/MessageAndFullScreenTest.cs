@@ -8,7 +8,10 @@ public class MessageAndFullScreenTest : AppTest
     [Fact]
     public void MessageBoxFitsTheText_NeverBelowItsFirstSize_AndOkHidesIt()
     {
-        Start("call Message Message_UI.Show \"thirty-two characters, this line\\ntwo\\nthree\"", "frames 6");
+        Start("call Message Message_UI.Show \"thirty-two characters, this line\\ntwo\\nthree\"", "frames 4");
+        Assert.Equal(0f, Find("Message").GetComponent<UIPanel>().alpha);
+        Run("frames 2");
+        Assert.Equal(1f, Find("Message").GetComponent<UIPanel>().alpha);
         Assert.Equal(new Vector3(320, 120, 1), Find("MessageBackground").transform.localScale);
 
         Run("call GUI GUI_InteractionManager.UpdateProgress 0.6");

@@ -16,9 +16,10 @@ public class SceneOnMarkerTest : AppTest
         Assert.True(audios[0].isPlaying);
         Assert.False(audios[1].isPlaying);
 
-        // A drag turns the scene; a second found leaves everything running as it is.
+        // A drag turns the model; a second found leaves everything running as it is.
+        Transform model = Find("Model").transform;
         Run("mouse down 100 100", "mouse move 160 130", "mouse up 160 130", "track SceneTarget DETECTED");
-        Assert.NotEqual(new Vector3(0, 30, 0), scene.transform.localRotation.eulerAngles);
+        Assert.NotEqual(Vector3.zero, model.localRotation.eulerAngles);
         Assert.True(audios[0].time > 0.1f);
 
         Run("track SceneTarget NOT_FOUND");
@@ -26,9 +27,10 @@ public class SceneOnMarkerTest : AppTest
         Assert.False(audios[0].isPlaying);
         Assert.False(scene.GetComponent<Animation>().isPlaying);
 
-        // Found again: the rotation it started with, and the audio from the start.
+        // Found again: the rotations they started with, and the audio from the start.
         Run("track SceneTarget TRACKED");
         Assert.Equal(new Vector3(0, 30, 0), scene.transform.localRotation.eulerAngles);
+        Assert.Equal(Vector3.zero, model.localRotation.eulerAngles);
         Assert.Equal(0f, audios[0].time);
     }
 }
