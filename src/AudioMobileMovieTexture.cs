@@ -25,7 +25,7 @@ public class AudioMobileMovieTexture : MobileMovieTexture
 
     private void MovieFinished(MobileMovieTexture sender)
     {
-        audio.Stop();
+        Stop();
         Singleton<GUI_InteractionManager>.Instance.OnMovieFinished(gameObject);
     }
 
