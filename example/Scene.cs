@@ -119,7 +119,6 @@ public static class Scene
         AudioMobileMovieTexture movieTexture = Add<AudioMobileMovieTexture>(movie);
         AudioSource movieAudio = Add<AudioSource>(movie);
         movieAudio.playOnAwake = false;
-        movieAudio.clip = new AudioClip { name = "placeholder" };
         Add<UrlInfo>(movie, "m_URL", "www.example.com", "m_Text", "Visit the website");
         Add<DownloadVideoAndPlay>(videoTarget, "m_MobMovTex", movieTexture, "m_MovieName", "intro");
         Add<TrackableEventHandlerForVideo>(videoTarget, "m_MovieObject", movie, "m_MovieVersion", "2");

@@ -51,8 +51,11 @@ public class AlmeviaTrackableEventHandler : MonoBehaviour, ITrackableEventHandle
 	void OnDestroy()
 	{
         Debug.Log("Unregistered event handler");  
-		// Assumes Start found a trackable; a null one throws here.
-		mTrackableBehaviour.UnregisterTrackableEventHandler(this);
+		// Start allows a missing trackable, so there may be nothing to unregister from.
+		if (mTrackableBehaviour != null)
+		{
+			mTrackableBehaviour.UnregisterTrackableEventHandler(this);
+		}
 	}
 
 	public void OnEnable() 

@@ -26,8 +26,19 @@ public class Analytics : MonoBehaviour
         // Only the first Awake creates the backend; later ones keep the first tracking id.
         if(m_AnalyticsImpl == null)
         {
-            // The Android backend is always chosen here, whatever the running platform.
-            m_AnalyticsImpl = new AnalyticsImplAndroidGUA(m_TrackingId);
+            // The backend follows the running platform; only Android has the Java bridge.
+            if(Application.platform == RuntimePlatform.Android)
+            {
+                m_AnalyticsImpl = new AnalyticsImplAndroidGUA(m_TrackingId);
+            }
+            else if(Application.platform == RuntimePlatform.IPhonePlayer)
+            {
+                m_AnalyticsImpl = new AnalyticsImpliOSGUA(m_TrackingId);
+            }
+            else
+            {
+                m_AnalyticsImpl = new AnalyticsImplDesktopGUA(m_TrackingId);
+            }
         }
     }
 

@@ -33,8 +33,7 @@ public class AudioToVideo : MonoBehaviour, ITrackableEventHandler
 			mTrackableBehaviour.RegisterTrackableEventHandler(this);
 		}
 
-        // m_VideoGO, m_AudioGO and a trackable must be present, because Start uses them without
-        // null checks.
+        // m_VideoGO and m_AudioGO must be present, because Start uses them without null checks.
         m_VideoAutoFullScreen = m_VideoGO.GetComponentInChildren<AutoFullScreen>();
 
         m_VideoGO.SetActive(false);
@@ -42,7 +41,10 @@ public class AudioToVideo : MonoBehaviour, ITrackableEventHandler
 
         
         // Applies the status present at start instead of waiting for the next change.
-        OnTrackableStateChanged(mTrackableBehaviour.CurrentStatus, mTrackableBehaviour.CurrentStatus);
+        if (mTrackableBehaviour)
+        {
+            OnTrackableStateChanged(mTrackableBehaviour.CurrentStatus, mTrackableBehaviour.CurrentStatus);
+        }
 	}
 
 	void OnDestroy()

@@ -14,7 +14,7 @@ public class AutoFullScreen : MonoBehaviour, ITrackableEventHandler
 
     private void Start()
     {
-        // Without a trackable the handler is never registered and OnEnable would throw.
+        // Without a trackable the handler is never registered.
         if(m_TrackableBehaviour)
         {
             m_TrackableBehaviour.RegisterTrackableEventHandler(this);
@@ -45,7 +45,10 @@ public class AutoFullScreen : MonoBehaviour, ITrackableEventHandler
     private void OnEnable()
     {
         // Replays the current status so a marker already in view still triggers the delay.
-        OnTrackableStateChanged(m_TrackableBehaviour.CurrentStatus, m_TrackableBehaviour.CurrentStatus);
+        if(m_TrackableBehaviour)
+        {
+            OnTrackableStateChanged(m_TrackableBehaviour.CurrentStatus, m_TrackableBehaviour.CurrentStatus);
+        }
     }
 
     public void Go()

@@ -29,6 +29,8 @@ public class DoubleTap : MonoBehaviour {
 			if (Vector2.Distance(m_FirstTapPos, secondTapPos) < m_MaxPixelsMovementAllowed) {
 				Debug.Log("Double tapped " + name);
 				gameObject.SendMessage("OnDoubleTap", SendMessageOptions.DontRequireReceiver);
+				// The pair is used up, so the next tap starts a new one.
+				m_FirstTapTime = float.MinValue;
 			}
 		}
 	}

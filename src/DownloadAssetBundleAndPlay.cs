@@ -17,7 +17,7 @@ public class DownloadAssetBundleAndPlay : MonoBehaviour
     protected bool m_ForceDownload = false;
 
     /// <summary>
-    /// Called with true once the scene is instantiated; no false call appears here.
+    /// Called with true once the scene is instantiated, or with false when the download fails.
     /// </summary>
     public delegate void AssetDownloaded(bool success);
     protected AssetDownloaded m_AssetDownloadedCallback;
@@ -59,6 +59,11 @@ public class DownloadAssetBundleAndPlay : MonoBehaviour
 
         // Destroy of null is ignored, so the first call is fine.
         GameObject.Destroy(m_SceneParent);
+        // The earlier bundle is unloaded, so that it or another one can be loaded again.
+        if(m_LoadedBundle != null)
+        {
+            m_LoadedBundle.Unload(true);
+        }
 
         m_AssetDownloadedCallback = assetDownloadedCallback;
 
@@ -127,6 +132,21 @@ public class DownloadAssetBundleAndPlay : MonoBehaviour
                 yield return new WaitForSeconds(0.2f);
                 // Real download progress, read every 0.2 seconds.
                 Singleton<GUI_InteractionManager>.Instance.UpdateProgress(assetBundleWWW.progress);
+            }
+
+            // A failed download gives no bundle: the bar goes, tracking resumes and the caller hears
+            // of it.
+            if(!string.IsNullOrEmpty(assetBundleWWW.error))
+            {
+                Debug.LogWarning("Failed to download asset bundle " + AssetBundleName);
+                Singleton<GUI_InteractionManager>.Instance.ShowProgress(false);
+                Singleton<NorvanorTrackingManager>.Instance.StartTracking();
+
+                if(m_AssetDownloadedCallback != null)
+                {
+                    m_AssetDownloadedCallback(false);
+                }
+                yield break;
             }
 
             m_LoadedBundle = assetBundleWWW.assetBundle;

@@ -100,10 +100,19 @@ public class DownloadVideoAndPlay : MonoBehaviour
 
 			
 			
-			// If either file fails, nothing is written and the callback still reports success.
+			// If either file fails, nothing is written, the progress goes, tracking resumes and the
+			// callback reports the failure.
 			if(!string.IsNullOrEmpty(wwwVid.error) || !string.IsNullOrEmpty(wwwAud.error))
 			{
 				Debug.LogWarning("Failed to download video");
+				Singleton<GUI_InteractionManager>.Instance.ShowProgress(false);
+				Singleton<NorvanorTrackingManager>.Instance.StartTracking();
+
+				if(m_VideoDownloadedCallback != null)
+				{
+					m_VideoDownloadedCallback(false);
+				}
+				yield break;
 			}
 			else
 			{
@@ -145,8 +154,8 @@ public class DownloadVideoAndPlay : MonoBehaviour
 			
             Debug.Log("Movie was cached before");
 			
-			// if the exist audio is different, reload it from disk.
-			if(m_MobMovTex.audio.clip.name != GetAudioName())
+			// if the exist audio is missing, as after a restart, or different, reload it from disk.
+			if(m_MobMovTex.audio.clip == null || m_MobMovTex.audio.clip.name != GetAudioName())
 			{
 				// Local files load through WWW with the file scheme.
 				WWW wwwAudLocal = new WWW("file://"+audioFilePath);
@@ -156,7 +165,6 @@ public class DownloadVideoAndPlay : MonoBehaviour
 			}
         }
 		
-		// Set even after a failed download, so the path may name a file that does not exist.
 		m_MobMovTex.AbsolutePath = movieFilePath;
 		
 		if(m_VideoDownloadedCallback != null)

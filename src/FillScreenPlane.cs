@@ -137,8 +137,8 @@ public class FillScreenPlane : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Places the plane at once, without animation, using only the X extent and fieldOfView ×
-	/// aspect.
+	/// Places the plane at once, without animation, using only the X extent and the horizontal
+	/// field of view.
 	/// </summary>
 	protected void CalculateFromHorzFOV() {
 		Bounds localBounds = GetComponent<MeshFilter>().mesh.bounds;
@@ -147,7 +147,7 @@ public class FillScreenPlane : MonoBehaviour {
 		Vector3 worldExtentPointXToWorld = transform.TransformPoint(worldExtentPointX);
 		float worldExtentX = Vector3.Distance(worldExtentPointXToWorld, transform.position);
 
-		float horzFOV = m_CameraToFill.fieldOfView * m_CameraToFill.aspect;
+		float horzFOV = 2f * Mathf.Atan(Mathf.Tan(0.5f * m_CameraToFill.fieldOfView * Mathf.Deg2Rad) * m_CameraToFill.aspect) * Mathf.Rad2Deg;
 		float distForFill = worldExtentX / Mathf.Tan(0.5f * horzFOV * Mathf.Deg2Rad);
 		Debug.Log(string.Format("horzFOV: {0}, worldExtent: {1}, distFromCam: {2}", 
 			horzFOV, 

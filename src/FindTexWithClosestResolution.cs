@@ -43,12 +43,12 @@ public class FindTexWithClosestResolution : MonoBehaviour {
 	public float ScaleToFillWithAspect(Vector2 resolution, Texture2D tex) {
 		float aspect = resolution.x / resolution.y;
 		float texAspect = (float)tex.width / (float)tex.height;
-		// For example, 1920x1080 with a 1024x768 texture gives 1920/1024 = 1.875. An aspect of
-		// exactly 1 falls through to the last line.
+		// The larger of the two ratios fills both sides, e.g. 1920x1080 with a 1024x768 texture
+		// gives 1920/1024 = 1.875. An aspect of exactly 1 falls through to the last line.
 		if (aspect > 1 && texAspect > 1) {
-			return (resolution.x / (float)tex.width);
+			return Mathf.Max(resolution.x / (float)tex.width, resolution.y / (float)tex.height);
 		} else if (aspect < 1 && texAspect < 1) {
-			return (resolution.y / (float)tex.height);
+			return Mathf.Max(resolution.x / (float)tex.width, resolution.y / (float)tex.height);
 		} else if (aspect > 1 && texAspect < 1) {
 			return (resolution.y / (float)tex.width);
 		}

@@ -102,11 +102,10 @@ public class GUI_InteractionManager : Singleton<GUI_InteractionManager>, ITracke
         // The movie object is the one set by OnMovieFinished; until then it is null.
         UrlInfo urlInf = m_CurrentMovieObject.GetComponentInChildren<UrlInfo>();
 		
-		// Logged before the null check, so a missing UrlInfo throws here.
-		Singleton<AnalyticsManager>.Instance.LogURLTapped(urlInf.URL);
-		
         if(urlInf != null)
         {
+            Singleton<AnalyticsManager>.Instance.LogURLTapped(urlInf.URL);
+
             string str = urlInf.URL;
 
             if(!string.IsNullOrEmpty(str))
@@ -186,9 +185,6 @@ public class GUI_InteractionManager : Singleton<GUI_InteractionManager>, ITracke
         {
             DarkScreenClicked();
         }
-
-        // Runs on every path, so the movie plane resets even when the overlay stays up.
-        ResetMovieObject();
     }
 
     /// <summary>

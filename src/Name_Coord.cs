@@ -11,7 +11,7 @@ public class Name_Coord : MonoBehaviour {
 	
 	// Use this for initialization
 	void Start () {
-		m_LastPos = transform.position;
+		m_LastPos = m_Local ? transform.localPosition : transform.position;
 	}
 	
 	// Update is called once per frame

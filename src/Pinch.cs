@@ -56,7 +56,7 @@ public class Pinch : Singleton<Pinch> {
 			Vector2 touch2Delta = Singleton<TouchDelta>.Instance.GetTouchDelta(1);
 			
 			// if both touches have travelled, find the dot prod of the movements
-			if (touch1Delta.sqrMagnitude > m_MinMovementThresholdSqrPixels ||
+			if (touch1Delta.sqrMagnitude > m_MinMovementThresholdSqrPixels &&
 				touch2Delta.sqrMagnitude > m_MinMovementThresholdSqrPixels) {
 				m_MovementDotProd = Vector2.Dot(touch1Delta.normalized, touch2Delta.normalized);
 				

@@ -48,8 +48,11 @@ public class TrackableEventHandlerForVideo : MonoBehaviour, ITrackableEventHandl
 
     private void VideoDownloaded(bool success)
     {
-        m_Movie.Play();
-        m_DownloadVideo.StartTimer();
+        if (success)
+        {
+            m_Movie.Play();
+            m_DownloadVideo.StartTimer();
+        }
     }
 
     public string getMovieName()

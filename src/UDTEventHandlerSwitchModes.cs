@@ -11,12 +11,12 @@ public class UDTEventHandlerSwitchModes : UserDefinedTargetEventHandler
     {
         get
         {
-            return mDrawInstructionsFlag;
+            return mDoShowInstructions;
         }
         set
         {
-            // Both the base field and this flag are written, so they agree; the getter reads only
-            // the flag.
+            // Both the base field and this flag are written, so they agree; the getter reads the
+            // base field, which the base UI clears when the instructions are closed.
             mDoShowInstructions = value;
             mDrawInstructionsFlag = value;
         }

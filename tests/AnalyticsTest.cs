@@ -1,6 +1,5 @@
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,8 +10,6 @@ public class AnalyticsTest : AppTest
     [Fact]
     public void OneAndroidBackend_AndTheAppsFiguresReachTheBridge()
     {
-        // The backend is static: a fresh start of the app begins without one.
-        typeof(Analytics).GetField("m_AnalyticsImpl", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         StartServed("call Analytics Analytics.LogEvent Video Play intro 3");
         Find("App").AddComponent<Analytics>();
         Assert.Single(Host.Log, line => line.Contains("new com.norvanor.googleuanalytics.GUA(com.unity3d.player.UnityPlayer.currentActivity, UA-00000000-1)"));
@@ -30,6 +27,15 @@ public class AnalyticsTest : AppTest
 
         Object.Destroy(Find("App").GetComponent<Analytics>());
         Assert.Equal(GUA + "EndSession()", Host.Log[Host.Log.Count - 2]);
+    }
+
+    [Fact]
+    public void OffAndroidTheBackendMakesNoJavaCalls()
+    {
+        Application.platform = RuntimePlatform.WindowsEditor;
+        Start("call Analytics Analytics.LogEvent Video Play intro 3", "pause true");
+        Assert.IsType<AnalyticsImplDesktopGUA>(Analytics.Instance);
+        Assert.DoesNotContain(Host.Log, line => line.Contains("AndroidJava"));
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -22,6 +23,9 @@ public abstract class AppTest : IDisposable
     {
         DataPath = Path.Combine(Path.GetTempPath(), "ar-app-test-" + Guid.NewGuid().ToString("N"));
         Application.persistentDataPath = DataPath;
+        Application.platform = RuntimePlatform.Android;
+        // The analytics backend is static: a fresh start of the app begins without one.
+        typeof(Analytics).GetField("m_AnalyticsImpl", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
         WebCamTexture.devices = new[] { new WebCamDevice("Back Camera", false), new WebCamDevice("Front Camera", true) };
     }
 

@@ -25,9 +25,15 @@ public class AssetBundleTest : AppTest
         Assert.Single(Host.Log, line => line.Contains("AssetBundle was not cached before"));
         Assert.Equal(0.95f, Find("ProgressBar").GetComponent<UISlider>().sliderValue);
 
-        // A bundle missing on the server: the coroutine's error is logged and the app goes on.
+        // Another version: the bundle loaded before is unloaded, so this one can load.
+        Run("call BundleTarget DownloadAssetBundleAndPlay.Go Castle 2", "frames 150");
+        Assert.Equal(1, target.childCount);
+        Assert.Equal("Castle(Clone)", target.GetChild(0).name);
+
+        // A bundle missing on the server: the bar goes and tracking resumes.
         Run("call BundleTarget DownloadAssetBundleAndPlay.Go Missing 1", "frames 150");
-        Assert.True(Logged("Error: NullReferenceException"));
+        Assert.False(Find("Message").activeSelf);
+        Assert.True(TrackerManager.Instance.GetTracker<ImageTracker>().IsActive);
         Assert.Equal(0, target.childCount);
     }
 }

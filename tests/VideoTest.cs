@@ -32,6 +32,10 @@ public class VideoTest : AppTest
         Assert.True(Logged("Movie was cached before"));
         Assert.Single(Host.Log, line => line.Contains("not cached, downloading"));
         Assert.True(movie.GetComponent<MobileMovieTexture>().IsPlaying);
+
+        // The app starts again with no audio clip loaded: the stored files play.
+        Start("track VideoTarget TRACKED", "frames 2");
+        Assert.True(Find("Movie").GetComponent<MobileMovieTexture>().IsPlaying);
     }
 
     [Fact]
@@ -42,12 +46,16 @@ public class VideoTest : AppTest
         Run("track VideoTarget TRACKED", "frames 150");
         Assert.True(Logged("Warning: Failed to download video"));
         Assert.False(File.Exists(Path.Combine(MovieDir, "intro_9.ogg")));
+        Assert.False(Logged("can't open"));
+        Assert.False(Find("Message").activeSelf);
+        Assert.True(TrackerManager.Instance.GetTracker<ImageTracker>().IsActive);
     }
 
     [Fact]
     public void EndWithLinkShowsTheButton_ClickOpensItAndClosesTheMovie()
     {
         StartServed("track VideoTarget TRACKED", "frames 150", "end Movie", "frames 2");
+        Assert.True(Find("Movie").activeSelf);
         Assert.True(Find("DarkOverlay").activeSelf);
         Assert.True(Find("URLButton").activeSelf);
         Assert.Equal("Visit the website", Find("URLLabel").GetComponent<UILabel>().text);

@@ -133,8 +133,20 @@ namespace UnityEngine
         public static float shadowDistance { get; set; }
     }
 
+    public enum RuntimePlatform
+    {
+        WindowsEditor,
+        IPhonePlayer,
+        Android
+    }
+
     public static class Application
     {
+        /// <summary>
+        /// The platform the player runs on: an Android phone unless the host says otherwise.
+        /// </summary>
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+
         /// <summary>
         /// The app's own folder on the device; the host may point it elsewhere.
         /// </summary>

@@ -91,7 +91,7 @@ namespace UnityEngine
 
         public AssetBundle assetBundle
         {
-            get { return error == null && bytes != null ? new AssetBundle(bytes) : null; }
+            get { return error == null && bytes != null ? AssetBundle.Open(bytes) : null; }
         }
 
         /// <summary>
@@ -120,16 +120,35 @@ namespace UnityEngine
 
     /// <summary>
     /// A bundle is plain text: its first line names its main asset, a GameObject of that name.
+    /// As in Unity, a bundle can't be loaded while one with the same asset is loaded.
     /// </summary>
     public sealed class AssetBundle : Object
     {
+        private static readonly System.Collections.Generic.HashSet<string> m_Loaded = new System.Collections.Generic.HashSet<string>();
         private readonly GameObject m_MainAsset;
+        private readonly string m_Asset;
 
-        internal AssetBundle(byte[] bytes)
+        static AssetBundle()
+        {
+            Host.SceneReset += () => m_Loaded.Clear();
+        }
+
+        private AssetBundle(string asset)
+        {
+            m_Asset = asset;
+            m_MainAsset = new GameObject(asset);
+            Host.m_Objects.Remove(m_MainAsset);
+        }
+
+        internal static AssetBundle Open(byte[] bytes)
         {
             string first = System.Text.Encoding.UTF8.GetString(bytes).Split('\n')[0].Trim();
-            m_MainAsset = new GameObject(first);
-            Host.m_Objects.Remove(m_MainAsset);
+            if (!m_Loaded.Add(first))
+            {
+                Debug.LogError("The asset bundle can't be loaded because another one with the same files is already loaded");
+                return null;
+            }
+            return new AssetBundle(first);
         }
 
         public Object mainAsset { get { return m_MainAsset; } }
@@ -145,6 +164,8 @@ namespace UnityEngine
             {
                 Host.Destroy(m_MainAsset);
             }
+            m_Loaded.Remove(m_Asset);
+            Host.Destroy(this);
         }
     }
 }

@@ -33,12 +33,12 @@ public class UserDefinedTargetEventHandler : MonoBehaviour
     protected virtual void OnGUI()
     {
         buttonPreessedId = UserDefinedTargetBuildingUI.ButtonID.NONE_PRESSED;
-        if (mDrawInstructionsFlag)
+        if (mDoShowInstructions)
         {
             GUILayout.Label("Point the camera at a flat, textured surface and press Build");
             if (GUILayout.Button("OK"))
             {
-                mDrawInstructionsFlag = false;
+                mDoShowInstructions = false;
             }
             return;
         }
