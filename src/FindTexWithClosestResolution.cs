@@ -45,9 +45,7 @@ public class FindTexWithClosestResolution : MonoBehaviour {
 		float texAspect = (float)tex.width / (float)tex.height;
 		// The larger of the two ratios fills both sides, e.g. 1920x1080 with a 1024x768 texture
 		// gives 1920/1024 = 1.875. An aspect of exactly 1 falls through to the last line.
-		if (aspect > 1 && texAspect > 1) {
-			return Mathf.Max(resolution.x / (float)tex.width, resolution.y / (float)tex.height);
-		} else if (aspect < 1 && texAspect < 1) {
+		if ((aspect > 1 && texAspect > 1) || (aspect < 1 && texAspect < 1)) {
 			return Mathf.Max(resolution.x / (float)tex.width, resolution.y / (float)tex.height);
 		} else if (aspect > 1 && texAspect < 1) {
 			return (resolution.y / (float)tex.width);

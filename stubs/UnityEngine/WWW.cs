@@ -1,5 +1,6 @@
 // Stand-in for Unity's WWW downloads, asset bundles and the bundle cache.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -124,9 +125,8 @@ namespace UnityEngine
     /// </summary>
     public sealed class AssetBundle : Object
     {
-        private static readonly System.Collections.Generic.HashSet<string> m_Loaded = new System.Collections.Generic.HashSet<string>();
+        private static readonly HashSet<string> m_Loaded = new HashSet<string>();
         private readonly GameObject m_MainAsset;
-        private readonly string m_Asset;
 
         static AssetBundle()
         {
@@ -135,7 +135,6 @@ namespace UnityEngine
 
         private AssetBundle(string asset)
         {
-            m_Asset = asset;
             m_MainAsset = new GameObject(asset);
             Host.m_Objects.Remove(m_MainAsset);
         }
@@ -164,7 +163,7 @@ namespace UnityEngine
             {
                 Host.Destroy(m_MainAsset);
             }
-            m_Loaded.Remove(m_Asset);
+            m_Loaded.Remove(m_MainAsset.name);
             Host.Destroy(this);
         }
     }
