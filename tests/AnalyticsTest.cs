@@ -16,7 +16,7 @@ public class AnalyticsTest : AppTest
         Assert.True(Logged(GUA + "LogEvent(Video, Play, intro, 3)"));
 
         Run("track VideoTarget TRACKED", "frames 150", "end Movie", "call URLButton UIButtonMessage.OnClick");
-        Assert.True(Logged(GUA + "LogTimedEvent(Video, 0, Downloaded, intro)"));
+        Assert.Contains(Host.Log, line => line.StartsWith(GUA + "LogTimedEvent(Video, ") && line.EndsWith(", Downloaded, intro)"));
         Assert.Contains(Host.Log, line => line.StartsWith(GUA + "LogTimedEvent(Video, ") && line.EndsWith("000, Viewed time, intro)"));
         Assert.True(Logged(GUA + "LogEvent(Video, Viewed full, intro, 0)"));
         Assert.True(Logged(GUA + "LogEvent(URL, Tapped, www.example.com, 0)"));

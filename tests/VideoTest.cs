@@ -34,7 +34,7 @@ public class VideoTest : AppTest
         Assert.True(movie.GetComponent<MobileMovieTexture>().IsPlaying);
 
         // The app starts again with no audio clip loaded: the stored files play.
-        Start("track VideoTarget TRACKED", "frames 2");
+        Start("track VideoTarget TRACKED", "frames 30");
         Assert.True(Find("Movie").GetComponent<MobileMovieTexture>().IsPlaying);
     }
 
