@@ -1,9 +1,3 @@
-using UnityEngine;
-
-internal class q
-{
-}
-
 namespace AnimationOrTween
 {
 	/// <summary>
