@@ -84,7 +84,7 @@ public class AlmeviaTrackableEventHandler : MonoBehaviour, ITrackableEventHandle
 		TrackableBehaviour.Status previousStatus,
 		TrackableBehaviour.Status newStatus)
 	{
-        if ((UnityEngine.Object)gameObject == (UnityEngine.Object)null ||
+        if (gameObject == null ||
             !enabled)
             return;
 

@@ -85,7 +85,7 @@ public class AudioToVideo : MonoBehaviour, ITrackableEventHandler
 		TrackableBehaviour.Status newStatus)
 	{
         // Events can reach a disabled or inactive handler; those are ignored.
-        if ((UnityEngine.Object) gameObject == (UnityEngine.Object) null ||
+        if (gameObject == null ||
             !enabled || 
             !gameObject.activeSelf ||
             !gameObject.activeInHierarchy) 

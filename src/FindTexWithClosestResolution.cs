@@ -46,10 +46,10 @@ public class FindTexWithClosestResolution : MonoBehaviour {
 		// The larger of the two ratios fills both sides, e.g. 1920x1080 with a 1024x768 texture
 		// gives 1920/1024 = 1.875. An aspect of exactly 1 falls through to the last line.
 		if ((aspect > 1 && texAspect > 1) || (aspect < 1 && texAspect < 1)) {
-			return Mathf.Max(resolution.x / (float)tex.width, resolution.y / (float)tex.height);
+			return Mathf.Max(resolution.x / tex.width, resolution.y / tex.height);
 		} else if (aspect > 1 && texAspect < 1) {
-			return (resolution.y / (float)tex.width);
+			return (resolution.y / tex.width);
 		}
-		return (resolution.x / (float)tex.height);
+		return (resolution.x / tex.height);
 	}
 }

@@ -27,8 +27,7 @@ public class Pinch : Singleton<Pinch> {
 	
 	public float NormalizedPinchVal {
 		get {
-			float normalizedPinchVal = PinchVal / (m_MaxPinchVal - m_MinPinchVal);
-			return normalizedPinchVal;
+			return PinchVal / (m_MaxPinchVal - m_MinPinchVal);
 		}
 	}
 	#endregion

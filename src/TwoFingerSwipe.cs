@@ -29,8 +29,7 @@ public class TwoFingerSwipe : Singleton<TwoFingerSwipe> {
 	public float NormalizedSwipeVal {
 		get {
 			// Divided by half the longer screen side, e.g. 1920 gives 960.
-			float normalizedSwipeVal = SwipeVal / (m_MaxSwipeVal - m_MinSwipeVal);
-			return normalizedSwipeVal;
+			return SwipeVal / (m_MaxSwipeVal - m_MinSwipeVal);
 		}
 	}
 	
