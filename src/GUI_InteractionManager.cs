@@ -207,10 +207,10 @@ public class GUI_InteractionManager : Singleton<GUI_InteractionManager>, ITracke
         // Throws if no movie has finished yet, as m_CurrentMovieObject is then null.
         m_CurrentMovieObject.GetComponentInChildren<FillScreenPlane>().Reset(false);
 
-        TrackableEventHandlerForVideo trackOnVehiclePanel = NGUITools.FindInParents<TrackableEventHandlerForVideo>(m_CurrentMovieObject.gameObject);
+        TrackableEventHandlerForVideo videoEventHandler = NGUITools.FindInParents<TrackableEventHandlerForVideo>(m_CurrentMovieObject.gameObject);
         Debug.Log("Current Movie Object: " + m_CurrentMovieObject, m_CurrentMovieObject);
         // A fake NOT_FOUND lets the video's handler do its usual marker-lost cleanup.
-        trackOnVehiclePanel.OnTrackableStateChanged(
+        videoEventHandler.OnTrackableStateChanged(
             TrackableBehaviour.Status.NOT_FOUND,
             TrackableBehaviour.Status.NOT_FOUND);
     }

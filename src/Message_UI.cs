@@ -28,7 +28,7 @@ public class Message_UI : MonoBehaviour
     private IEnumerator DoOneUpdate()
     {
         // There seems to be a bug that the sprite size when the message is first
-        // shown is corrent() and is then resized. This makes the sprite look like
+        // shown is wrong and is then resized. This makes the sprite look like
         // it moves. The solution here is to update the sprites for 5 frames before
         // showing it to the user.
         UIPanel panel = GetComponentInChildren<UIPanel>();

@@ -15,7 +15,7 @@ public class Pinch : Singleton<Pinch> {
 	protected float m_MinPinchVal;
 	protected float m_MaxPinchVal;
 	
-	#region Public Propertiot
+	#region Public Properties
 	public float PinchVal {
 		get { 
 			if (m_ProcessedFrameCounter != Time.frameCount) {

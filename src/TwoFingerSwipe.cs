@@ -7,7 +7,7 @@ public class TwoFingerSwipe : Singleton<TwoFingerSwipe> {
 	[SerializeField] private float m_MinMovementThresholdNorm = 0.005f;
 	[SerializeField] private float m_MaxAllowedAngleBetweenFingerMovement = 20f;
 	protected float m_MinMovementThresholdSqrPixels;
-	protected float m_MinAllowdDotProd;
+	protected float m_MinAllowedDotProd;
 	protected float m_SwipeVal;
 	protected Vector2 m_SwipeDir;
 	protected float m_MovementDotProd;
@@ -16,7 +16,7 @@ public class TwoFingerSwipe : Singleton<TwoFingerSwipe> {
 	protected float m_MinSwipeVal;
 	protected float m_MaxSwipeVal;
 	
-	#region Public Propertiot
+	#region Public Properties
 	public float SwipeVal {
 		get { 
 			if (m_ProcessedFrameCounter != Time.frameCount) {
@@ -48,7 +48,7 @@ public class TwoFingerSwipe : Singleton<TwoFingerSwipe> {
 		// For example, 1080 × 0.005 = 5.4 px, squared to 29.16.
 		m_MinMovementThresholdSqrPixels = Mathf.Pow(Mathf.Min(Screen.width, Screen.height) * m_MinMovementThresholdNorm, 2);
 		// cos 20° ≈ 0.94. A dot above this means the directions differ by less than 20°.
-		m_MinAllowdDotProd = Mathf.Cos(m_MaxAllowedAngleBetweenFingerMovement * Mathf.Deg2Rad);
+		m_MinAllowedDotProd = Mathf.Cos(m_MaxAllowedAngleBetweenFingerMovement * Mathf.Deg2Rad);
 	}
 
 	// Update is called once per frame
@@ -71,7 +71,7 @@ public class TwoFingerSwipe : Singleton<TwoFingerSwipe> {
 				m_MovementDotProd = Vector2.Dot(movementDir, touch2Delta.normalized);
 				
 				// if dot prod is greater than threshold, they are moving in the same direction enough
-				if (m_MovementDotProd > m_MinAllowdDotProd) {
+				if (m_MovementDotProd > m_MinAllowedDotProd) {
 					// Uses finger 1's movement for both the length and the unit direction.
 					m_SwipeVal = touch1Delta.magnitude;
 					m_SwipeDir = movementDir;
