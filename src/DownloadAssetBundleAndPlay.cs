@@ -134,13 +134,12 @@ public class DownloadAssetBundleAndPlay : MonoBehaviour
                 Singleton<GUI_InteractionManager>.Instance.UpdateProgress(assetBundleWWW.progress);
             }
 
-            // A failed download gives no bundle: the bar goes, tracking resumes and the caller hears
-            // of it.
+            // A failed download gives no bundle: hiding the bar resumes tracking, and the caller
+            // hears of it.
             if(!string.IsNullOrEmpty(assetBundleWWW.error))
             {
                 Debug.LogWarning("Failed to download asset bundle " + AssetBundleName);
                 Singleton<GUI_InteractionManager>.Instance.ShowProgress(false);
-                Singleton<NorvanorTrackingManager>.Instance.StartTracking();
 
                 if(m_AssetDownloadedCallback != null)
                 {

@@ -100,13 +100,12 @@ public class DownloadVideoAndPlay : MonoBehaviour
 
 			
 			
-			// If either file fails, nothing is written, the progress goes, tracking resumes and the
+			// If either file fails, nothing is written, hiding the progress resumes tracking and the
 			// callback reports the failure.
 			if(!string.IsNullOrEmpty(wwwVid.error) || !string.IsNullOrEmpty(wwwAud.error))
 			{
 				Debug.LogWarning("Failed to download video");
 				Singleton<GUI_InteractionManager>.Instance.ShowProgress(false);
-				Singleton<NorvanorTrackingManager>.Instance.StartTracking();
 
 				if(m_VideoDownloadedCallback != null)
 				{
